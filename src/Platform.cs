@@ -11,11 +11,11 @@ namespace LanbeLio
 	public class Platform : IObjectSafety
 	{
 
-		const string _IID_IDispatch = "{00020400-0000-0000-C000-000000000046}";
+		const string _IID_IDispatch = "{00020400-0000-0000-c000-000000000046}";
 		const string _IID_IDispatchEx = "{a6ef9860-c720-11d0-9337-00a0c90dcaa9}";
-		const string _IID_IPersistStorage = "{0000010A-0000-0000-C000-000000000046}";
-		const string _IID_IPersistStream = "{00000109-0000-0000-C000-000000000046}";
-		const string _IID_IPersistPropertyBag = "{37D84F60-42CB-11CE-8135-00AA004BB851}";
+		const string _IID_IPersistStorage = "{0000010a-0000-0000-c000-000000000046}";
+		const string _IID_IPersistStream = "{00000109-0000-0000-c000-000000000046}";
+		const string _IID_IPersistPropertyBag = "{37d84f60-42cb-11ce-8135-00aa004bb851}";
 		const int INTERFACESAFE_FOR_UNTRUSTED_CALLER = 0x00000001;
 		const int INTERFACESAFE_FOR_UNTRUSTED_DATA = 0x00000002;
 		const int S_OK = 0;
