@@ -19,7 +19,7 @@ namespace LanbeLio.Example
 		static int Main(String[] args)
 		{
 			Platform platform = new Platform();
-			IObjectSafety safety = (IObjectSafety)platform;
+			IObjectSafety safety = platform;
 
 			if (AskSafety(safety, "IDispatch", new Guid("00020400-0000-0000-C000-000000000046"),
 				INTERFACESAFE_FOR_UNTRUSTED_CALLER) != S_OK)

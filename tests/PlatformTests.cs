@@ -39,7 +39,7 @@ namespace LanbeLio.Tests
 		[InlineData(IID_Other, E_NOINTERFACE, 0)]
 		public void GetInterfaceSafetyOptions_EnablesEachInterfacesFlag(string id, int expectedRc, int expectedEnabled)
 		{
-			IObjectSafety safety = (IObjectSafety)new Platform();
+			IObjectSafety safety = new Platform();
 			Guid iid = new Guid(id);
 			int supported = 0;
 			int enabled = 0;
@@ -60,7 +60,7 @@ namespace LanbeLio.Tests
 		[InlineData(IID_Other, 1, 1, E_NOINTERFACE)]
 		public void SetInterfaceSafetyOptions_AcceptsOnlyTheInterfacesFlag(string id, int mask, int options, int expectedRc)
 		{
-			IObjectSafety safety = (IObjectSafety)new Platform();
+			IObjectSafety safety = new Platform();
 			Guid iid = new Guid(id);
 
 			Assert.Equal(expectedRc, safety.SetInterfaceSafetyOptions(ref iid, mask, options));
